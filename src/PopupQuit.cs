@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PopupQuit : PopupBase {
+
+	
+
+    public void Btn_QUIT()
+    {
+        Application.Quit();
+    }
+}

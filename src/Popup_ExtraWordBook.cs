@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+/// <summary>
+/// Hidden words indexed by first letter. The left side is a menu of 26 letters and the right side
+/// is one letter's words; the book slides between the two.
+/// </summary>
+public class Popup_ExtraWordBook : PopupBase
+{
+    public GameObject book;
+    public Text txt_overallProgress;
+    public GameObject btnClose;
+    public CanvasGroup cg_left;
+    public ScrollRect scroll_left;
+    public GameObject tp_menuItem;
+    public GameObject menuContainer;
+    List<ExtraBook_MenuItem> menuItems;
+
+    public Text txt_right_title;
+    public Text right_overallProgress;
+    public RectTransform right_bar;
+    public GameObject tp_wordItem;
+    public GameObject wordContainer;
+    List<GameObject> lines;
+
+    /// <summary>
+    /// Mask for an unfound word, one '?' per letter. The index is length minus 1, so longer words
+    /// still show eight.
+    /// </summary>
+    string[] qs = { "?", "??", "???", "????", "?????", "??????", "???????", "????????" };
+
+    public override void Init()
+    {
+        GenMenu();
+    }
+
+    public void GenMenu()
+    {
+        menuItems = new List<ExtraBook_MenuItem>();
+        lines = new List<GameObject>();
+        tp_menuItem.SetActive(false);
+        // Items are created once in A-Z order, which lets UpdateMenu's counter ti map back to the
+        // letter.
+        for (var c = 'A'; c <= 'Z'; c++)
+        {
+            var go = Instantiate(tp_menuItem, menuContainer.transform);
+            go.SetActive(true);
+            var item = go.GetComponent<ExtraBook_MenuItem>();
+            item.book = this;
+            item.letter = c;
+            menuItems.Add(item);
+        }
+    }
+
+    public void UpdateMenu()
+    {
+        int t = 0;
+        int f = 0;
+        int ti = 0;
+        for (var c = 'A'; c <= 'Z'; c++)
+        {
+            int _total = 0;
+            int _completed = 0;
+            if (StaticData.self.extra_wordByIndex.ContainsKey(c))
+            {
+                _total = StaticData.self.extra_wordByIndex[c].Count;
+                foreach (var xw in StaticData.self.extra_wordByIndex[c])
+                {
+                    if (OverallScript.self.profile.extra_words.Contains(xw))
+                    {
+                        _completed++;
+                    }
+                }
+
+            }
+            else
+            {
+                // A letter with no words is hidden but still counted at zero, so the indices stay
+                // aligned.
+                _total = 0;
+                menuItems[ti].gameObject.SetActive(false);
+            }
+            t += _total;
+            f += _completed;
+            menuItems[ti].letter = c;
+            menuItems[ti].total = _total;
+            menuItems[ti].completed = _completed;
+            menuItems[ti].UpdateData();
+            ti++;
+        }
+        txt_overallProgress.text = f + "/" + t;
+    }
+
+    public void GenWords(char c)
+    {
+        tp_wordItem.SetActive(false);
+        foreach (var o in lines)
+        {
+            Destroy(o);
+        }
+        lines.Clear();
+        if (!StaticData.self.extra_wordByIndex.ContainsKey(c))
+        {
+            return;
+        }
+        List<string> wl = StaticData.self.extra_wordByIndex[c];
+        //1. prepare lines for words
+        int ft = 0;
+        int wi = 0;
+        ExtraBook_LineItem lineItem = null;
+        // wi advances only when the word fits. A refused word is retried on a new line.
+        while (wi<wl.Count)
+        {
+            if (lineItem==null)
+            {
+                GameObject go = Instantiate(tp_wordItem, wordContainer.transform);
+                lines.Add(go);
+                go.SetActive(true);
+                lineItem = go.GetComponent<ExtraBook_LineItem>();
+                lineItem.Init();
+            }
+
+            //2. add words to line until line can't add any more
+            //if failed, go to next line
+            var skip_w = false;
+            var w = wl[wi];
+            // Found words are shown as they are and flagged for AddWord; the rest are masked.
+            if (OverallScript.self.profile.extra_words.Contains( w))
+            {
+                ft++;
+                skip_w = true;
+            }
+            else
+            {
+                var li = (w.Length) - 1;
+                li = Mathf.Clamp(li, 0, 7);
+                w = qs[li];
+            }
+            if (!lineItem.AddWord(w, skip_w))
+            {
+                lineItem = null;
+            }
+            else
+            {
+                wi++;
+            }
+        }
+
+        //3. adjust content size
+        LayoutRebuilder.ForceRebuildLayoutImmediate(wordContainer.GetComponent<RectTransform>());
+        right_overallProgress.text = ft + "/" + wl.Count;
+        // Any nonzero progress below 10% is drawn at 10% so the bar stays visible. For example, 2
+        // of 40 is 0.05 and is drawn as 41 of 410 px.
+        float p = (float)ft / (float)wl.Count;
+        if (p<.1f && p>0f)
+        {
+            p = .1f;
+        }
+        right_bar.sizeDelta = new Vector2(p * 410, 52);
+        txt_right_title.text = c + string.Empty;
+    }
+
+    public override void Show(bool useAni = true)
+    {
+        base.Show(useAni);
+        UpdateMenu();
+        // Each show resets to the menu view without sliding.
+        MoveBack(true);
+    }
+
+
+    public void OpenLetters(char c)
+    {
+        print("OpenLetters" + c);
+        MoveToRight();
+        GenWords(c);
+    }
+
+    public void MoveToRight()
+    {
+        cg_left.interactable = false;
+        // -500 shows the word page and +500 the menu.
+        book.transform.DOLocalMoveX(-500, .5f);
+        scroll_left.enabled = false;
+        btnClose.gameObject.SetActive(false);
+    }
+    public void MoveBack(bool instant=false)
+    {
+        cg_left.interactable = true;
+        scroll_left.enabled = true;
+        book.transform.DOLocalMoveX(500, instant?0:.5f);
+        btnClose.gameObject.SetActive(true);
+    }
+    
+}

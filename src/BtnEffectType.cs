@@ -1,0 +1,5 @@
+public enum BtnEffectType
+{
+    SCALE_DOWN,
+    SCALE_UP,
+}

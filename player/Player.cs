@@ -132,7 +132,7 @@ public class Player
         if (row != null && row.txts != null)
         {
             var cells = row.txts.Select(t => row.completed || t.color.a > 0 ? t.text : "_");
-            int donuts = row.donuts.Count(d => d.gameObject.activeInHierarchy), breads = row.breads.Count(b => b.gameObject.activeInHierarchy);
+            int donuts = row.donuts.Count(d => d.gameObject.activeInHierarchy && d.color.a > 0), breads = row.breads.Count(b => b.gameObject.activeInHierarchy && b.color.a > 0);
             return g.name + ": " + string.Join(" ", cells) + (donuts > 0 ? " donut" : string.Empty) + (breads > 0 ? " bread " + breads : string.Empty);
         }
         var b = g.GetComponent<Button>();

@@ -49,3 +49,28 @@ public class Run
         return new Run(prefs, sets);
     }
 }
+
+public static class Saves
+{
+    /// <summary>
+    /// A prefs file of a player past the intro and today's login bonus whose furthest finished
+    /// level is the one before (picker, pack, level), with more keys as given.
+    /// </summary>
+    public static Run At(int picker, int pack, int level, params (string, object)[] keys)
+    {
+        var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".prefs");
+        int cp = picker, ck = pack, cl = level - 1;
+        if (cl < 0 && ck > 0) { ck--; cl = 4; }
+        else if (cl < 0 && cp > 0) { cp--; ck = 1; cl = 4; }
+        var d = new System.Collections.Generic.Dictionary<string, object>
+        {
+            ["show_intro"] = 0, ["dailyBonus_lastDay"] = Profile.GetDay(System.DateTime.Now), ["dailyBonus_gotCount"] = 1,
+            ["comp_picker"] = cp, ["comp_pack"] = ck, ["comp_level"] = cl, ["coins"] = 500, ["butterfly_firstTime"] = 0,
+        };
+        foreach (var k in keys) d[k.Item1] = k.Item2;
+        System.IO.File.WriteAllText(file, System.Text.Json.JsonSerializer.Serialize(d));
+        var r = new Run(file);
+        r.Do("wait 2", "click OnBtn_ContinuePlay", "wait 1");
+        return r;
+    }
+}

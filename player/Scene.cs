@@ -110,6 +110,7 @@ public class Scene
 
         foreach (var g in new[] { root, ui }) AutoFill(g);
         overall.cover.gameObject.SetActive(false);
+        uis.panelLevelGroup.tp_pickerUnit.GetComponent<LevelGroupUnit>().img_light.gameObject.SetActive(false);
         foreach (var m in Engine.All().SelectMany(g => g.GetComponents<MulSp>()))
             m.sprites = Enumerable.Range(0, 8).Select(i => new Sprite { name = "sprite" + i }).ToList();
     }
@@ -150,6 +151,7 @@ public class Scene
         level.gameObject.SetActive(false);
         p.tp_levelUnit = level.gameObject;
 
+        Btn(p.transform, uis, "OnBtn_BackToPickerSelect");
         p.cover = Obj(p.transform, "cover");
         p.cover.AddComponent<Image>();
         p.cover.SetActive(false);

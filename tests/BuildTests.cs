@@ -20,8 +20,8 @@ public class BuildTests
         Assert.True(data.extra_words.ContainsKey("PEN"));
         Assert.DoesNotContain(data.extra_words.Keys, w => w.Contains("\r") || w.Length < 2);
         Assert.Equal(6, data.daily_levels.Count);
-        Assert.Equal(3, data.daily_levels[0].matrix);
-        Assert.Equal("CATDOG0OX", data.daily_levels[0].letters);
+        Assert.Equal(4, data.daily_levels[0].matrix);
+        Assert.Equal("CAT0DOG0EMU00000", data.daily_levels[0].letters);
     }
 
     [Fact]

@@ -333,6 +333,7 @@ public class Scene
         book.wordContainer = Obj(book.book.transform, "wordContainer");
         var line = Add<ExtraBook_LineItem>(book.wordContainer.transform, "tp_wordItem");
         line.items = Enumerable.Range(1, 4).Select(i => Add<Text>(line.transform, "word" + i)).ToList();
+        line.missingColor = Color.gray;
         book.tp_wordItem = line.gameObject;
         Btn(book.book.transform, book, "MoveBack");
         list.Add(book);

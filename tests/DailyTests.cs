@@ -147,4 +147,18 @@ public class DailyTests
         Assert.Contains("SID5_right_word_a", r.Do("swipe EMU"));
         Assert.Contains("SID6_wrong_word", r.Do("swipe DGO"));
     }
+
+    [Fact]
+    public void EveryDailyAnswerIsAPathOfNeighbours()
+    {
+        var r = Daily();
+        foreach (var level in StaticData.self.daily_levels)
+        {
+            r.overall.uis.SwitchPanel(r.overall.gridGame);
+            r.overall.gridGame.PrepareForDailyLevel(level, 0);
+            foreach (var answer in level.answers)
+                Assert.Contains("SID5_right_word", r.Do("swipe " + answer));
+            r.Do("wait 2.5", "click Hide", "wait 1");
+        }
+    }
 }

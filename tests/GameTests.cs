@@ -113,7 +113,7 @@ public class GameTests
         Assert.Equal(4, r.profile.comp_level);
 
         r = Saves.At(0, 0, 3);
-        r.overall.StartGame(0, 0, 0);
+        r.Do("key Escape", "wait 1", "click OnBtn_QuitToLevels", "wait 1", "click btn_go 1", "wait 1", "click btn_play 1", "wait 1");
         r.Do("key LeftShift+Space", "wait 2");
         screen = r.Screen();
         Assert.Contains("txt_already", screen);

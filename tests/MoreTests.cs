@@ -264,15 +264,16 @@ public class MoreTests
             Assert.Contains("Trial T 1", r.Screen());
             Assert.True(r.overall.mainGame.butterfly.activeSelf);
             Assert.Contains("SID30_hinddenWord", r.Do("swipe OGD"));
-            r.overall.uis.OpenLevelPack(0, 0);
         }
         finally { ConstData.Hint_Cost = 25; }
 
-        r = new Run(null, "DebugSetting.Debug_Active=true", "DebugSetting.skipIfRewardVideoNotReady=true");
+        r = new Run(null, "DebugSetting.Debug_Active=true", "DebugSetting.skipIfRewardVideoNotReady=true", "DebugSetting.canStartAnyLevel=true");
         Heyzap.HZIncentivizedAd.hasAd = false;
-        r.Do("wait 2", "click OnBtn_Get", "wait 1", "click OnCloseIntro", "wait 2", "key Escape", "wait 1", "click OnBtn_QuitGame", "wait 1",
+        r.Do("wait 2", "click OnCloseIntro", "wait 1", "click OnBtn_Get", "wait 1", "key Escape", "wait 1", "click OnBtn_QuitGame", "wait 1",
             "click OnBtn_Shop", "wait 1", "click btn 1", "wait 1");
         Assert.Contains("popupRewardAdDone", r.Screen());
+        r.Do("click OnBtn_collect", "wait 1", "click Hide", "wait 1", "click OnBtn_ToLevelGroup", "wait 1", "click btn_go 4", "wait 1");
+        Assert.Contains("txt_pack_name: Dusk B", r.Screen());
 
         var prefs = r.Again().prefs;
         r = new Run(prefs, "DebugSetting.Debug_Active=true", "DebugSetting.dailyBonus_ignoreDayInterval=true", "DebugSetting.forceNewProfile=true");

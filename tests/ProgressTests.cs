@@ -97,6 +97,7 @@ public class ProgressTests
         var log = r.Do("click OnBtnClose", "wait 10");
         Assert.Contains("sound: SID17_badge", log);
         Assert.Contains("sound: SID18_unloadPack", log);
+        Assert.Contains("txt_pickerName: Apprentice\n            (img_complete)", r.Screen());
         r.Do("click OnBtn_BackToPickerSelect", "wait 1");
         Assert.Contains("txt_userTitle: Baker", r.Screen());
     }

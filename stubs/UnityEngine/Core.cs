@@ -26,7 +26,6 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         public static implicit operator bool(Object o) => !IsNull(o);
 
-        public static T Instantiate<T>(T original) where T : Object => Instantiate(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
         /// <summary>Clones the whole tree; see Cloner.</summary>
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
@@ -133,7 +132,6 @@ namespace UnityEngine
                 Engine.Send(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -152,7 +150,6 @@ namespace UnityEngine
         {
             foreach (var c in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.stopped = true;
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.stopped = true; }
         public void StopAllCoroutines()
         {
             foreach (var c in Engine.coroutines.Where(c => c.owner == this)) c.stopped = true;
@@ -176,7 +173,6 @@ namespace UnityEngine
         public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => parentT == null ? Engine.roots.IndexOf(gameObject) : parentT.children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (parentT == null) return;

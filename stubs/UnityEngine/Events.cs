@@ -21,9 +21,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(Object target, string methodName, object argument) =>
             persistent.Add(new PersistentCall { target = target, method = methodName, argument = argument, hasArgument = true });
 
-        /// <summary>The persistent calls, for the player's list of what a button does.</summary>
-        public IEnumerable<string> PersistentMethods => persistent.Select(p => p.method);
-
         internal UnityEventBase CloneWith(Func<Object, Object> remap)
         {
             var e = (UnityEventBase)Activator.CreateInstance(GetType(), true);

@@ -29,7 +29,6 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
-        public static float deltaTime => Engine.FrameTime;
     }
 
     public static class Screen

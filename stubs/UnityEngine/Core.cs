@@ -254,11 +254,15 @@ namespace UnityEngine
             foreach (var r in roots.ToList())
                 foreach (var g in Walk(r)) yield return g;
         }
-        public static IEnumerable<GameObject> Walk(GameObject g)
+        public static IEnumerable<GameObject> Walk(GameObject g) => Walk(g, false);
+
+        /// <summary>A tree in hierarchy order; with onlyActive, without the inactive subtrees below g.</summary>
+        static IEnumerable<GameObject> Walk(GameObject g, bool onlyActive)
         {
             yield return g;
             foreach (var c in g.transform.children.ToList())
-                foreach (var d in Walk(c.gameObject)) yield return d;
+                if (!onlyActive || c.gameObject.activeSelf)
+                    foreach (var d in Walk(c.gameObject, onlyActive)) yield return d;
         }
 
         public static void Live()
@@ -302,7 +306,7 @@ namespace UnityEngine
         internal static void Activate(GameObject g)
         {
             if (!live || !g.activeInHierarchy) return;
-            foreach (var o in Walk(g).Where(o => o.activeInHierarchy).ToList())
+            foreach (var o in Walk(g, true).ToList())
                 foreach (var b in o.components.OfType<Behaviour>().ToList())
                     if (o.activeInHierarchy) Wake(b);
         }
@@ -361,8 +365,7 @@ namespace UnityEngine
                 comp.gameObject.components.Remove(comp);
                 return;
             }
-            bool was = g.activeInHierarchy;
-            if (was) g.SetActive(false);
+            if (g.activeInHierarchy) g.SetActive(false);
             g.transform.SetParentSilently(null);
             roots.Remove(g);
             foreach (var o in Walk(g).ToList())
@@ -373,7 +376,7 @@ namespace UnityEngine
         }
 
         static List<Behaviour> Behaviours() =>
-            All().Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Behaviour>()).ToList();
+            roots.Where(g => g.activeSelf).ToList().SelectMany(g => Walk(g, true)).SelectMany(g => g.components.OfType<Behaviour>()).ToList();
 
         /// <summary>One frame: time, Start, Update, coroutines, tweens, the frame's Destroy calls.</summary>
         public static void Frame()

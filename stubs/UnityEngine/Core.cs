@@ -316,7 +316,7 @@ namespace UnityEngine
             bool now = g.activeInHierarchy;
             if (!live || was == now) return;
             if (now) { Activate(g); return; }
-            foreach (var o in Walk(g).Where(o => o.activeSelf).ToList())
+            foreach (var o in Walk(g, true).ToList())
                 foreach (var b in o.components.OfType<Behaviour>())
                 {
                     foreach (var c in coroutines.Where(c => c.owner == b)) c.stopped = true;

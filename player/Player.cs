@@ -68,29 +68,22 @@ public class Player
         return false;
     }
 
-    static float Alpha(GameObject g)
+    /// <summary>The enabled CanvasGroups on g and above it.</summary>
+    static IEnumerable<CanvasGroup> Groups(GameObject g)
     {
-        float a = 1;
         for (var t = g.transform; t != null; t = t.parent)
         {
             var cg = t.GetComponent<CanvasGroup>();
-            if (cg != null && cg.enabled) a *= cg.alpha;
+            if (cg != null && cg.enabled) yield return cg;
         }
-        return a;
     }
+
+    static float Alpha(GameObject g) => Groups(g).Aggregate(1f, (a, cg) => a * cg.alpha);
 
     /// <summary>Moved off the screen sideways, as a sliding panel.</summary>
     static bool OffScreen(GameObject g) => Math.Abs(g.transform.position.x) >= UnityEngine.Screen.width;
 
-    static bool Interactable(GameObject g)
-    {
-        for (var t = g.transform; t != null; t = t.parent)
-        {
-            var cg = t.GetComponent<CanvasGroup>();
-            if (cg != null && cg.enabled && !cg.interactable) return false;
-        }
-        return true;
-    }
+    static bool Interactable(GameObject g) => Groups(g).All(cg => cg.interactable);
 
     bool Reachable(GameObject g)
     {

@@ -113,19 +113,9 @@ namespace DG.Tweening
         public static Tweener DOLocalJump(this Transform t, Vector3 end, float power, int jumps, float duration, bool snapping = false) =>
             DOTween.Jump(t, duration, () => t.localPosition, v => t.localPosition = v, end, power, jumps);
         /// <summary>Shakes around the start scale and ends where it began.</summary>
-        public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1f, int vibrato = 10)
-        {
-            Vector3 start = Vector3.one;
-            var tw = DOTween.Float(t, duration, () => 0f, e =>
-            {
-                float k = e >= 1 ? 0 : strength * (1 - e) * (float)Math.Sin(e * vibrato * Math.PI);
-                t.localScale = start + Vector3.one * k;
-            }, 1f);
-            var begin = tw.begin;
-            tw.begin = () => { start = t.localScale; begin(); };
-            tw.ease = Ease.Linear;
-            return tw;
-        }
+        public static Tweener DOShakeScale(this Transform t, float duration, float strength = 1f, int vibrato = 10) =>
+            DOTween.To(t, duration, () => t.localScale, v => t.localScale = v,
+                (s, e) => e >= 1 ? s : s + Vector3.one * (strength * (1 - e) * (float)Math.Sin(e * vibrato * Math.PI))).SetEase(Ease.Linear);
         public static Tweener DOFade(this Graphic g, float end, float duration) =>
             DOTween.Float(g, duration, () => g.color.a, a => g.color = new Color(g.color.r, g.color.g, g.color.b, a), end);
         public static Tweener DOColor(this Graphic g, Color end, float duration) =>

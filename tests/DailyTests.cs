@@ -11,8 +11,8 @@ public class DailyTests
     /// <summary>On the daily panel, with these saved daily keys.</summary>
     static Run Daily(params (string, object)[] keys)
     {
-        var r = Saves.At(0, 0, 1, keys);
-        r.Do("key Escape", "wait 1", "click OnBtn_QuitGame", "wait 1", "click OnBtn_DailyPanel", "wait 1");
+        var r = Saves.OnMain(0, 0, 1, keys);
+        r.Do("click OnBtn_DailyPanel", "wait 1");
         return r;
     }
 

@@ -16,7 +16,7 @@ public class Run
 
     public Run(string prefsFile = null, params string[] sets)
     {
-        prefs = prefsFile ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+        prefs = prefsFile ?? Saves.TempPath();
         Debug.output = s => { lock (log) log.AppendLine(s); };
         player = new Player(Scene.Build(prefs, sets));
         player.Frames(1);
@@ -52,25 +52,41 @@ public class Run
 
 public static class Saves
 {
+    public static string TempPath() => Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs");
+
+    /// <summary>A new prefs file holding this JSON.</summary>
+    public static string File(string json)
+    {
+        var file = TempPath();
+        System.IO.File.WriteAllText(file, json);
+        return file;
+    }
+
     /// <summary>
     /// A prefs file of a player past the intro and today's login bonus whose furthest finished
     /// level is the one before (picker, pack, level), with more keys as given.
     /// </summary>
     public static Run At(int picker, int pack, int level, params (string, object)[] keys)
     {
-        var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".prefs");
         int cp = picker, ck = pack, cl = level - 1;
         if (cl < 0 && ck > 0) { ck--; cl = 4; }
         else if (cl < 0 && cp > 0) { cp--; ck = 1; cl = 4; }
         var d = new System.Collections.Generic.Dictionary<string, object>
         {
-            ["show_intro"] = 0, ["dailyBonus_lastDay"] = Profile.GetDay(System.DateTime.Now), ["dailyBonus_gotCount"] = 1,
+            ["show_intro"] = 0, ["dailyBonus_lastDay"] = Profile.GetDay(DateTime.Now), ["dailyBonus_gotCount"] = 1,
             ["comp_picker"] = cp, ["comp_pack"] = ck, ["comp_level"] = cl, ["coins"] = 500, ["butterfly_firstTime"] = 0,
         };
         foreach (var k in keys) d[k.Item1] = k.Item2;
-        System.IO.File.WriteAllText(file, System.Text.Json.JsonSerializer.Serialize(d));
-        var r = new Run(file);
+        var r = new Run(File(System.Text.Json.JsonSerializer.Serialize(d)));
         r.Do("wait 2", "click OnBtn_ContinuePlay", "wait 1");
+        return r;
+    }
+
+    /// <summary>As At, then back on the main panel.</summary>
+    public static Run OnMain(int picker, int pack, int level, params (string, object)[] keys)
+    {
+        var r = At(picker, pack, level, keys);
+        r.Do("key Escape", "wait 1", "click OnBtn_QuitGame", "wait 1");
         return r;
     }
 }

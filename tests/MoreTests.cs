@@ -11,13 +11,6 @@ public class MoreTests
 {
     static int Today => Profile.GetDay(DateTime.Now);
 
-    static Run OnMain(params (string, object)[] keys)
-    {
-        var r = Saves.At(0, 0, 1, keys);
-        r.Do("key Escape", "wait 1", "click OnBtn_QuitGame", "wait 1");
-        return r;
-    }
-
     [Fact]
     public void LoginBonusPaysOncePerDayThroughTheWeek()
     {
@@ -33,9 +26,7 @@ public class MoreTests
 
         foreach (var (got, pay) in new[] { (1, 35), (6, 100), (7, 25) })
         {
-            r = new Run(null);
-            File.WriteAllText(r.prefs, "{\"show_intro\":0,\"dailyBonus_lastDay\":" + (Today - 1) + ",\"dailyBonus_gotCount\":" + got + "}");
-            r = new Run(r.prefs);
+            r = new Run(Saves.File("{\"show_intro\":0,\"dailyBonus_lastDay\":" + (Today - 1) + ",\"dailyBonus_gotCount\":" + got + "}"));
             r.Do("wait 2", "click OnBtn_Get", "wait 1");
             Assert.Equal(200 + pay, r.profile.coins);
         }
@@ -44,7 +35,7 @@ public class MoreTests
     [Fact]
     public void ShopListsItsRowsAndTheStarterKitOnlyWhileOffered()
     {
-        var r = OnMain();
+        var r = Saves.OnMain(0, 0, 1);
         r.Do("click OnBtn_Shop", "wait 1");
         var s = r.Screen();
         foreach (var t in new[] { "txt_money: 100", "txt_cost: $0.99", "txt_money: 250", "txt_more: 24% more", "txt_money: 700",
@@ -53,13 +44,13 @@ public class MoreTests
             Assert.Contains(t, s);
         Assert.DoesNotContain("tp_item_starter", s);
 
-        r = OnMain(("startKit_triggerTime", DateTime.Now.AddMinutes(-34.5).ToString("o")));
+        r = Saves.OnMain(0, 0, 1, ("startKit_triggerTime", DateTime.Now.AddMinutes(-34.5).ToString("o")));
         r.Do("click OnBtn_Shop", "wait 1");
         s = r.Screen();
         Assert.Contains("txt_countdown: 01:25", s);
         Assert.DoesNotContain("No Ads", s);
 
-        r = OnMain(("has_noAds", 1));
+        r = Saves.OnMain(0, 0, 1, ("has_noAds", 1));
         r.Do("click OnBtn_Shop", "wait 1");
         Assert.DoesNotContain("No Ads", r.Screen());
     }
@@ -72,7 +63,7 @@ public class MoreTests
         r.Do("wait 1");
         Assert.Contains("CONNECTING TO STORE, TRY AGAIN LATER", r.Screen());
 
-        r = OnMain();
+        r = Saves.OnMain(0, 0, 1);
         r.Do("click OnBtn_Shop", "wait 1", "click btn 2", "wait 1");
         Assert.Contains("txt: PURCHASE FAILED: / PaymentDeclined", r.Screen());
         Assert.Equal(500, r.profile.coins);
@@ -86,7 +77,7 @@ public class MoreTests
         Assert.DoesNotContain("ad: banner shown", r.Do("click Hide", "wait 1", "click Hide", "wait 1", "click OnBtn_ToLevelGroup", "wait 1"));
         Assert.DoesNotContain("interstitial", r.Do("pause", "resume"));
 
-        r = OnMain(("startKit_triggerTime", DateTime.Now.ToString("o")));
+        r = Saves.OnMain(0, 0, 1, ("startKit_triggerTime", DateTime.Now.ToString("o")));
         StandInStore.paysForTests = true;
         r.Do("click OnBtn_Shop", "wait 1", "click btn 1", "wait 1");
         Assert.Equal(2000, r.profile.coins);
@@ -99,18 +90,18 @@ public class MoreTests
     [Fact]
     public void WatchingAnAdPaysFiveTimesADay()
     {
-        var r = OnMain();
+        var r = Saves.OnMain(0, 0, 1);
         r.Do("click OnBtn_Shop", "wait 1", "click btn 1", "wait 1");
         Assert.Contains("popupRewardAdDone", r.Screen());
         r.Do("key Escape", "wait 1");
         Assert.Equal(505, r.profile.coins);
         Assert.Contains("txt_more: 4 times available", r.Screen());
 
-        r = OnMain(("watchAd_lastDay", Today), ("watchAd_count", 5));
+        r = Saves.OnMain(0, 0, 1, ("watchAd_lastDay", Today), ("watchAd_count", 5));
         r.Do("click OnBtn_Shop", "wait 1", "click btn 1", "wait 1");
         Assert.Contains("Come back tomorrow!", r.Screen());
 
-        r = OnMain(("watchAd_lastDay", Today - 1), ("watchAd_count", 5));
+        r = Saves.OnMain(0, 0, 1, ("watchAd_lastDay", Today - 1), ("watchAd_count", 5));
         r.Do("click OnBtn_Shop", "wait 1");
         Assert.Contains("txt_more: 5 times available", r.Screen());
     }
@@ -126,7 +117,7 @@ public class MoreTests
     [Fact]
     public void SettingsSwitchSoundAndMusicAndKeepThem()
     {
-        var r = OnMain();
+        var r = Saves.OnMain(0, 0, 1);
         r.Do("click OnBtn_Setting", "wait 1");
         Assert.Contains("(FlipSound sprite0)", r.Screen().Replace("[FlipSound]", "(FlipSound sprite0)"));
         r.Do("click FlipSound", "click FlipMusic");
@@ -179,7 +170,7 @@ public class MoreTests
     [Fact]
     public void BackKeyStepsBackAndQuits()
     {
-        var r = OnMain();
+        var r = Saves.OnMain(0, 0, 1);
         r.Do("click OnBtn_ToLevelGroup", "wait 1", "click btn_go 1", "wait 1", "key Escape", "wait 1");
         Assert.Contains("txt_top: Packs", r.Screen());
         r.Do("key Escape", "wait 1");
@@ -193,7 +184,7 @@ public class MoreTests
     [Fact]
     public void InfoPopupClosesWithHideOrEscape()
     {
-        var r = OnMain();
+        var r = Saves.OnMain(0, 0, 1);
         r.overall.uis.ShowInfo("hello");
         r.Do("wait 1");
         Assert.Contains("txt: hello", r.Screen());
@@ -204,7 +195,7 @@ public class MoreTests
     [Fact]
     public void ShareAndTheLinkPrint()
     {
-        var r = OnMain();
+        var r = Saves.OnMain(0, 0, 1);
         Assert.Contains("share: Download game from Google Play: https://share.example/android", r.Do("click Share", "wait 1"));
         Assert.Contains("popupShare", r.Screen());
         r.Do("click Hide", "wait 1");
@@ -225,9 +216,7 @@ public class MoreTests
     [Fact]
     public void AnOldSaveIsTakenOver()
     {
-        var r = new Run();
-        File.WriteAllText(r.prefs, "{\"WORD*5\":\"" + OldSave(321, true, 0, 0, 1, "STAR*RAT") + "\"}");
-        r = new Run(r.prefs);
+        var r = new Run(Saves.File("{\"WORD*5\":\"" + OldSave(321, true, 0, 0, 1, "STAR*RAT") + "\"}"));
         r.Do("wait 1");
         Assert.Equal(321, r.profile.coins);
         Assert.True(r.profile.has_noAds && r.profile.mute_music && !r.profile.show_intro);
@@ -300,7 +289,7 @@ public class MoreTests
     [Fact]
     public void LargeCoinCountsShowInThousands()
     {
-        var r = OnMain(("coins", 123456));
+        var r = Saves.OnMain(0, 0, 1, ("coins", 123456));
         Assert.Contains("txt_coin: 123K", r.Screen());
     }
 
@@ -349,7 +338,7 @@ public class MoreTests
     [Fact]
     public void StoreAnswersEachProductType()
     {
-        var r = OnMain();
+        var r = Saves.OnMain(0, 0, 1);
         StandInStore.paysForTests = true;
         foreach (var i in new[] { 2, 6 }) r.overall.iap.Purchase(ConstData.Shop_Items[i].shopId);
         r.Do("wait 1");

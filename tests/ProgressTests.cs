@@ -5,17 +5,10 @@ using Xunit;
 /// <summary>Level groups, packs and levels, pack and picker completion, rating and ads.</summary>
 public class ProgressTests
 {
-    static Run Packs(int picker, int pack, int level)
-    {
-        var r = Saves.At(picker, pack, level);
-        r.Do("key Escape", "wait 1", "click OnBtn_QuitGame", "wait 1");
-        return r;
-    }
-
     [Fact]
     public void LevelGroupsShowPacksAndTheirStatesAndTheBanner()
     {
-        var r = Packs(0, 1, 0);
+        var r = Saves.OnMain(0, 1, 0);
         var log = r.Do("click OnBtn_ToLevelGroup", "wait 1");
         Assert.Contains("ad: banner shown", log);
         var s = r.Screen();
@@ -34,7 +27,7 @@ public class ProgressTests
     [Fact]
     public void ALockedPackSaysSo()
     {
-        var r = Packs(0, 0, 1);
+        var r = Saves.OnMain(0, 0, 1);
         r.Do("click OnBtn_ToLevelGroup", "wait 1", "click btn_go 2", "wait 1");
         Assert.Contains("txt: You need to complete previous level!", r.Screen());
     }
@@ -42,7 +35,7 @@ public class ProgressTests
     [Fact]
     public void APacksLevelsAreCrossedNextOrLocked()
     {
-        var r = Packs(0, 0, 2);
+        var r = Saves.OnMain(0, 0, 2);
         r.Do("click OnBtn_ToLevelGroup", "wait 1", "click btn_go 1", "wait 1");
         var s = r.Screen();
         Assert.Contains("txt_top: Levels", s);
@@ -66,7 +59,7 @@ public class ProgressTests
     [Fact]
     public void ContinueStartsTheLevelAfterTheFurthestOrTheLastAgain()
     {
-        var r = Packs(0, 1, 2);
+        var r = Saves.OnMain(0, 1, 2);
         r.Do("click OnBtn_ContinuePlay", "wait 1");
         Assert.Contains("txt_level: Daybreak B 3", r.Screen());
         r = Saves.At(1, 1, 4, ("comp_picker", 1), ("comp_pack", 1), ("comp_level", 4));
@@ -145,7 +138,7 @@ public class ProgressTests
     public void LockRulesAtTheEdgesOfPacksAndLevels()
     {
         // Furthest finished is global 4 (Sunrise A 5): pack 0 done, pack 1 open, later locked.
-        var r = Packs(0, 1, 0);
+        var r = Saves.OnMain(0, 1, 0);
         var data = StaticData.self;
         var ui = r.overall.uis.panelLevelGroup;
         var units = ui.GetComponentsInChildren<LevelGroupUnit>(true).Where(u => u.name.EndsWith("(Clone)")).ToList();

@@ -141,6 +141,7 @@ public class Panel_Daily : PanelBase
         OverallScript.self.profile.inday_date = today;
         OverallScript.self.profile.inday_progess = 0;
         OverallScript.self.profile.SaveGame();
+        leftover = false;
         Show();
     }
 

@@ -129,7 +129,6 @@ public class Popup_ExtraWordBook : PopupBase
             // Found words are shown as they are and flagged for AddWord; the rest are masked.
             if (OverallScript.self.profile.extra_words.Contains( w))
             {
-                ft++;
                 skip_w = true;
             }
             else
@@ -144,6 +143,7 @@ public class Popup_ExtraWordBook : PopupBase
             }
             else
             {
+                if (skip_w) ft++;
                 wi++;
             }
         }

@@ -95,6 +95,9 @@ public class DailyTests
         Assert.Contains("[OnBtn_Reset]", s);
         Assert.DoesNotContain("btn_reset_replace", s);
         r.Do("click OnBtn_Reset", "wait 1");
+        s = r.Screen();
+        Assert.DoesNotContain("OnBtn_Reset", s);
+        Assert.Contains("(btn_reset_replace)", s);
         Assert.Equal(0, r.profile.inday_progess);
         Assert.Equal(DateTime.Today, r.profile.inday_date);
         r.Do("click OnBtn_Play", "wait 1");

@@ -151,20 +151,25 @@ public class MoreTests
     [Fact]
     public void HiddenWordBookCountsByLetterAndMasksTheUnfound()
     {
-        var r = Saves.At(0, 0, 1, ("extra_words", "APE"));
+        var r = Saves.At(0, 0, 1, ("extra_words", "PEN|APE|PEA|PAL|LAP|ALE|LEAP|PALE|PEAL|PLEA"));
         r.Do("click OnBtn_ExtraWord", "wait 1", "click OnBtn_Book", "wait 1");
         var s = r.Screen();
-        Assert.Contains("txt_overallProgress: 1/" + StaticData.self.extra_words.Count, s);
+        Assert.Contains("txt_overallProgress: 10/" + StaticData.self.extra_words.Count, s);
         Assert.Contains("txt_left: A", s);
-        Assert.Contains("txt_num: 1/4", s);
+        Assert.Contains("txt_num: 2/4", s);
         Assert.DoesNotContain("txt_left: Z", s);
         r.Do("click OnBtnClick 1", "wait 1");
         s = r.Screen();
-        Assert.Contains("word2: APE", s);
-        Assert.Contains("word1: ??", s);
+        Assert.Contains("word1: ??\n            word2: APE\n            word3: ALE\n            word4: ????", s);
+        Assert.Contains("right_overallProgress: 2/4", s);
         Assert.Contains("(OnBtnClick)", s);
         r.Do("click MoveBack", "wait 1");
         Assert.Contains("[OnBtnClick]", r.Screen());
+        // P's six found words fill more than one line; each counts once.
+        r.Do("click OnBtnClick 9", "wait 1");
+        s = r.Screen();
+        Assert.Contains("word1: PEAL\n            word2: PLEA", s);
+        Assert.Contains("right_overallProgress: 6/6", s);
     }
 
     [Fact]

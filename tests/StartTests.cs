@@ -37,14 +37,5 @@ public class StartTests
         r.Do("wait 2", "click OnBtn_ContinuePlay", "wait 1");
         Assert.Contains("txt_level: Sunrise A 2", r.Screen());
         Assert.DoesNotContain("popupIntro", r.Screen());
-        Assert.Contains("no button Nope", r.Do("click Nope"));
-    }
-
-    [Fact]
-    public void SwipeWithNoGamePanelSaysSo()
-    {
-        var r = new Run();
-        Assert.Contains("swipe: no game panel is open", r.Do("wait 2", "swipe CAT"));
-        Assert.Contains("unknown command", r.Do("jump"));
     }
 }

@@ -51,9 +51,9 @@ public class AnalyticManager : MonoBehaviour {
     // 购买商品，钱，商品本身。1,499,商店/大转盘。amount_,itemId,cartType
     public void RecordShop(float dollar, string itemId)
     {
-        // The price is converted to cents as the business event expects. For example, 4.99 gives
-        // 499, but float truncation can drop a cent, such as 498.
-        GameAnalyticsSDK.GameAnalytics.NewBusinessEvent("USD", (int)(dollar*100), "coinPack", itemId, "shop");
+        // The price is converted to cents as the business event expects, rounded so that 4.99
+        // gives 499.
+        GameAnalyticsSDK.GameAnalytics.NewBusinessEvent("USD", Mathf.RoundToInt(dollar*100), "coinPack", itemId, "shop");
     }
 
     // starter kit

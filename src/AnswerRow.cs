@@ -179,9 +179,9 @@ public class AnswerRow : MonoBehaviour
             if(isFlyDonutWord)
             {
                 breads[i].DOFade(0, 1);
-                // Coin effects appear only for letters at or past gingerInWordStep, which matches
-                // the breads left visible by SetAsFlyDonut.
-                if(i >= OverallScript.self.mainGame.gingerInWordStep)
+                // Coin effects appear only for letters past gingerInWordStep, which matches the
+                // breads left visible by SetAsFlyDonut.
+                if(i > OverallScript.self.mainGame.gingerInWordStep)
                     OverallScript.self.DoCoinFX(breads[i].transform.position, 0);
             }
 

@@ -256,7 +256,10 @@ public class GridGame : PanelBase, IPointerDownHandler,IPointerUpHandler, IDragH
                 else
                 {
                     int ind_diff = Mathf.Abs(lastChosenInd - i);
-                    if (ind_diff == 1 || ind_diff == sd_dailylevel.matrix || ind_diff == sd_dailylevel.matrix+1 || ind_diff == sd_dailylevel.matrix-1)
+                    // A neighbour is at most one column away, so a row's last letter does not reach
+                    // the next row's first.
+                    int col_diff = lastChosenInd < 0 ? 0 : Mathf.Abs(lastChosenInd % sd_dailylevel.matrix - i % sd_dailylevel.matrix);
+                    if (col_diff <= 1 && (ind_diff == 1 || ind_diff == sd_dailylevel.matrix || ind_diff == sd_dailylevel.matrix+1 || ind_diff == sd_dailylevel.matrix-1))
                     {
                         
                         drag_session_inds.Add(i);

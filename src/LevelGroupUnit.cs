@@ -125,7 +125,7 @@ public class LevelGroupUnit : MonoBehaviour {
 
         img_light.gameObject.SetActive(true);
 
-        img_light.transform.DORotate(new Vector3(0, 360, 0), 3f, RotateMode.Fast);
+        img_light.transform.DORotate(new Vector3(0, 360, 0), 3f, RotateMode.FastBeyond360);
         img_light.DOFade(0, 1).SetDelay(2);
         
 

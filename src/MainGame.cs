@@ -1429,17 +1429,19 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
 
     IEnumerator StepGingerMan_Later()
     {
-        // The bread disappears 0.7 seconds later so the eat animation plays first.
+        // The bread disappears 0.7 seconds later so the eat animation plays first. The row and
+        // step are kept from now, as the ginger may step or jump again in the meantime.
+        int row = gingerWordInd, step = gingerInWordStep;
         yield return new WaitForSeconds(0.7f);
 
-        answer_rows[gingerWordInd].breads[gingerInWordStep].gameObject.SetActive(false);
-        OverallScript.self.ps_bread.transform.position = answer_rows[gingerWordInd].breads[gingerInWordStep].transform.position;
+        answer_rows[row].breads[step].gameObject.SetActive(false);
+        OverallScript.self.ps_bread.transform.position = answer_rows[row].breads[step].transform.position;
         OverallScript.self.ps_bread.Play();
 
-        int ggg = answer_rows[gingerWordInd].gos.Count - 1;
+        int ggg = answer_rows[row].gos.Count - 1;
         // After the last bread is eaten, stepping again pushes the ginger past the end, which
-        // triggers its jump.
-        if (gingerInWordStep == ggg)
+        // triggers its jump, unless it has left this row already.
+        if (gingerWordInd == row && step == ggg)
         {
             StepGingerMan();
             UpdateGingerMan();

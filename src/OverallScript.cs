@@ -228,7 +228,7 @@ public class OverallScript : MonoBehaviour
         wholeDay = wholeDay % cycleCount;
         var offset = wholeDay * 3 + self.profile.inday_progess;
         // Guards a negative span or leftover levels beyond whole cycles.
-        if (offset >= StaticData.self.daily_levels.Count)
+        if (offset < 0 || offset >= StaticData.self.daily_levels.Count)
         {
             return;
         }

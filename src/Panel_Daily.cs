@@ -148,6 +148,7 @@ public class Panel_Daily : PanelBase
     public void OnBtn_GetReward()
     {
         // Moving the reward window by 10 days, then Show redraws the bar.
+        if (canGetReward == false) return;
         OverallScript.self.profile.dc_rewardGetTimes++;
         OverallScript.self.profile.SaveGame();
 

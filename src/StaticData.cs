@@ -178,11 +178,11 @@ public class StaticData
         if (wordRes != null)
         {
             var t = wordRes.text;
-            // Splitting on '\n' alone leaves a trailing '\r' on words from CRLF files.
+            // A trailing '\r' from CRLF files is trimmed from each word.
             var arr = t.Split('\n');
             for (int i = 0; i < arr.Length; i++)
             {
-                var tmp_str = arr[i];
+                var tmp_str = arr[i].TrimEnd('\r');
                 tmp_str = tmp_str.ToUpper();
                 // Duplicates and one-letter entries are skipped; the bool value starts false for
                 // each word.

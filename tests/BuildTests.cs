@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,6 +21,14 @@ public class BuildTests
         Assert.Contains("PLANE", data.global_levels[3].answers);
         Assert.True(data.extra_words.ContainsKey("PEN"));
         Assert.DoesNotContain(data.extra_words.Keys, w => w.Contains("\r") || w.Length < 2);
+        var shipped = Resources.folder;
+        Resources.folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        File.WriteAllText(Path.Combine(Resources.folder, "extra_words.txt"), "pen\r\na\r\n");
+        var crlf = new StaticData();
+        crlf.Init();
+        crlf.ParseExtraWord();
+        Resources.folder = shipped;
+        Assert.Equal(new[] { "PEN" }, crlf.extra_words.Keys);
         Assert.Equal(6, data.daily_levels.Count);
         Assert.Equal(4, data.daily_levels[0].matrix);
         Assert.Equal("CAT0DOG0EMU00000", data.daily_levels[0].letters);

@@ -115,8 +115,9 @@ public class DailyTests
     [Fact]
     public void GetRewardMovesTheWindowByTenDays()
     {
-        var r = Daily();
-        r.Do("click OnBtn_GetReward", "wait 1");
+        var days = string.Join("|", Enumerable.Range(1, 11).Select(d => Day(-d)));
+        var r = Daily(("dc_days", days));
+        r.Do("click OnBtn_GetReward", "wait 1", "click OnBtn_GetReward", "wait 1");
         Assert.Contains("txt_bar_left: 10 Days", r.Screen());
         Assert.Contains("txt_bar_right: 20 Days", r.Screen());
         r = r.Again();
@@ -149,6 +150,9 @@ public class DailyTests
         Assert.Contains("SID5_right_word_a", r.Do("swipe CAT"));
         Assert.Contains("SID5_right_word_a", r.Do("swipe EMU"));
         Assert.Contains("SID6_wrong_word", r.Do("swipe DGO"));
+        r = Daily(("dc_firstDay", Day(0)), ("inday_date", Day(0)), ("inday_progess", 1));
+        r.Do("click OnBtn_Play", "wait 1");
+        Assert.Contains("SID5_right_word_a", r.Do("swipe SUNF"));
     }
 
     [Fact]

@@ -166,6 +166,13 @@ public class GameTests
 
         r = Saves.At(0, 0, 4);
         Assert.Contains("SID25_gingerHop", r.Do("swipe HEAT", "wait 2", "swipe RATE", "wait 2", "swipe TEAR", "wait 2"));
+
+        // Two words within the eating time: each eats its own bread.
+        r = Saves.At(0, 0, 4);
+        r.Do("wait 2", "swipe HEAT", "swipe RATE", "wait 1");
+        Assert.EndsWith("bread 1", Rows(r).Split('\n')[2]);
+        r = Saves.At(0, 0, 4, ("suspen_globalId", 4), ("suspen_words", "HEART|EARTH|HEAT|TEAR"), ("gingerWord", "HATE"));
+        Assert.DoesNotContain("error", r.Do("swipe RATE", "swipe HATE", "wait 1"));
     }
 
     [Fact]

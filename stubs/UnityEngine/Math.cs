@@ -78,6 +78,7 @@ namespace UnityEngine
         public static float Sin(float a) => (float)Math.Sin(a);
         public static float Cos(float a) => (float)Math.Cos(a);
         public static int CeilToInt(float a) => (int)Math.Ceiling(a);
+        public static int RoundToInt(float a) => (int)Math.Round(a);
         public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);

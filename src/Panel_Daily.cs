@@ -147,8 +147,8 @@ public class Panel_Daily : PanelBase
 
     public void OnBtn_GetReward()
     {
-        // Moving the reward window by 10 days, then Show redraws the bar.
         if (canGetReward == false) return;
+        // Moving the reward window by 10 days, then Show redraws the bar.
         OverallScript.self.profile.dc_rewardGetTimes++;
         OverallScript.self.profile.SaveGame();
 

@@ -121,7 +121,7 @@ public class Scene
         foreach (var m in new[] { "OnBtn_ContinuePlay", "OnBtn_ToLevelGroup", "OnBtn_DailyPanel", "OnBtn_Shop", "OnBtn_Setting", "OnBtn_DailyBonus" })
             Btn(p.transform, uis, m).gameObject.AddComponent<BtnEffect>();
         var share = Add<Image>(p.transform, "Share").gameObject.AddComponent<Button>();
-        share.onClick.AddPersistentListener(overall.share, "Share", shareText.Adnroid);
+        share.onClick.AddPersistentListener(overall.share, "Share", shareText.Android);
         share.gameObject.AddComponent<BtnEffect>();
         var link = Add<TextPic>(p.transform, "link");
         link.text = "More word games <a href=more_games>here</a>";

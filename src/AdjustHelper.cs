@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class AdjustHelper : MonoBehaviour
 {
-    public string Adnroid = "YOUR_ADJUST_ANDROID_APP_TOKEN";
+    public string Android = "YOUR_ADJUST_ANDROID_APP_TOKEN";
     public string IOS = "YOUR_ADJUST_IOS_APP_TOKEN";
     public string AMAZON = "YOUR_ADJUST_AMAZON_APP_TOKEN";
 }

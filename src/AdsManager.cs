@@ -18,7 +18,7 @@ public class AdsManager
     public void Init()
     {
         Heyzap.HeyzapAds.Start(HZ_Android, Heyzap.HeyzapAds.FLAG_NO_OPTIONS);
-        if (OverallScript.self.debug.ShowHazapTest)
+        if (OverallScript.self.debug.ShowHeyzapTest)
         {
             Heyzap.HeyzapAds.ShowMediationTestSuite();
         }

@@ -19,7 +19,7 @@ public class DebugSetting : MonoBehaviour {
     public bool canStartAnyLevel; // 可以直接开启任意关卡
     [Space]
     [Tooltip("使用word_test.json")]
-    public bool useTestJason; // 使用word_test.json
+    public bool useTestJson; // 使用word_test.json
     [Space]
     [Tooltip("所有的非正确单词被视为Hidden Word")]
     public bool allIsHinddenWord; // 所有的非正确单词被视为Hidden Word
@@ -27,8 +27,8 @@ public class DebugSetting : MonoBehaviour {
     [Tooltip("游戏开始时，随机完成几个HiddenWord")]
     public bool completeSomeHiddenWord; // 游戏开始时，随机完成几个HiddenWord
     [Space]
-    [Tooltip("游戏开始时，展示Hazep面板")]
-    public bool ShowHazapTest; // 游戏开始时，展示Hazep面板
+    [Tooltip("游戏开始时，展示Heyzap面板")]
+    public bool ShowHeyzapTest; // 游戏开始时，展示Heyzap面板
     [Space]
     [Tooltip("游戏开始时，直接获得noAds")]
     public bool hasNoAds; // 游戏开始时，直接获得noAds
@@ -51,10 +51,10 @@ public class DebugSetting : MonoBehaviour {
             hintFree = false;
             dailyBonus_ignoreDayInterval = false;
             canStartAnyLevel = false;
-            useTestJason = false;
+            useTestJson = false;
             allIsHinddenWord = false;
             completeSomeHiddenWord = false; 
-            ShowHazapTest = false;
+            ShowHeyzapTest = false;
             hasNoAds = false;
             skipIfRewardVideoNotReady = false;
             AlwaysButterfly = false;

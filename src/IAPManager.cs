@@ -7,7 +7,7 @@ public class IAPManager : IStoreListener {
     private IStoreController controller;
     private IExtensionProvider extensions;
 
-	public static string endFix_goolge = "_google";
+	public static string endFix_google = "_google";
     public static string endFix_mac = "_mac";
 
     public int inited = -1;

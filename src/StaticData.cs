@@ -42,15 +42,15 @@ public class StaticData
 
         var tmp_jsonName = "words_main";
         // Needs OverallScript.self and its debug to be set before this call.
-        if (OverallScript.self.debug.useTestJason)
+        if (OverallScript.self.debug.useTestJson)
         {
             tmp_jsonName = "words_test";
         }
 
-        var levelJOSN = Resources.Load(tmp_jsonName) as TextAsset;
+        var levelJson = Resources.Load(tmp_jsonName) as TextAsset;
 
         // A missing resource throws on .text before this null check.
-        var jo = JSON.Parse(levelJOSN.text);
+        var jo = JSON.Parse(levelJson.text);
         if (jo == null)
         {
             Debug.LogError("JSON Parse failed!");
@@ -213,9 +213,9 @@ public class StaticData
     public void ParseDailyLevels()
     {
 
-        var levelJOSN = Resources.Load("daily_challenge") as TextAsset;
+        var levelJson = Resources.Load("daily_challenge") as TextAsset;
 
-        var jo = JSON.Parse(levelJOSN.text);
+        var jo = JSON.Parse(levelJson.text);
         if (jo == null)
         {
             Debug.LogError("Daily JSON Parse failed!");

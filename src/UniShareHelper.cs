@@ -5,6 +5,6 @@ using UnityEngine;
 /// </summary>
 public class UniShareHelper : MonoBehaviour {
     public string IOS = "Download game from Apple Store: https://share.example/ios";
-    public string Adnroid = "Download game from Google Play: https://share.example/android";
+    public string Android = "Download game from Google Play: https://share.example/android";
     public string AMAZON = "Download game from Amazon: https://share.example/amazon";
 }

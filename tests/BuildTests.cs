@@ -37,11 +37,11 @@ public class BuildTests
     [Fact]
     public void ShippedLevelsPassTheEditorCheck()
     {
-        var r = new Run(null, "DebugSetting.Debug_Active=true", "DebugSetting.useTestJason=true");
+        var r = new Run(null, "DebugSetting.Debug_Active=true", "DebugSetting.useTestJson=true");
         Application.isEditor = true;
         foreach (var test in new[] { false, true })
         {
-            OverallScript.self.debug.useTestJason = test;
+            OverallScript.self.debug.useTestJson = test;
             var data = new StaticData();
             data.Init();
             int start = r.log.Length;

@@ -247,7 +247,7 @@ public class MoreTests
         try
         {
             r = new Run(null, "DebugSetting.Debug_Active=true", "DebugSetting.hintFree=true", "DebugSetting.hasNoAds=true",
-                "DebugSetting.useTestJason=true", "DebugSetting.completeSomeHiddenWord=true", "DebugSetting.ShowHazapTest=true",
+                "DebugSetting.useTestJson=true", "DebugSetting.completeSomeHiddenWord=true", "DebugSetting.ShowHeyzapTest=true",
                 "DebugSetting.AlwaysButterfly=true", "DebugSetting.allIsHinddenWord=true", "DebugSetting.canStartAnyLevel=true");
             Assert.Equal(0, ConstData.Hint_Cost);
             Assert.True(r.profile.has_noAds);

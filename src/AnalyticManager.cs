@@ -17,11 +17,11 @@ public class AnalyticManager : MonoBehaviour {
         self = this;
    }
 
-    public void SetLevelStart(string packName_, string levelName_, int gloabalF1)
+    public void SetLevelStart(string packName_, string levelName_, int globalF1)
     {
         packName = packName_;
         levelName = levelName_;
-        level_globalF1 = gloabalF1;
+        level_globalF1 = globalF1;
 
         level_hint_count = 0;
         level_coin_get = 0;
@@ -102,9 +102,9 @@ public class AnalyticManager : MonoBehaviour {
     }
 
     // 关卡进度，当前进度的字符串表示 "global_level_id"
-    public void RecordLevelProgress(int gloabal_level_id)
+    public void RecordLevelProgress(int global_level_id)
     {
-        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, gloabal_level_id+string.Empty);
+        GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, global_level_id+string.Empty);
     }
 
     // 错误上报，金币溢出

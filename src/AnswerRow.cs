@@ -35,7 +35,7 @@ public class AnswerRow : MonoBehaviour
     public int hint_num;
 
     [HideInInspector]
-    public bool isDontWord;
+    public bool isDonutWord;
 
     [HideInInspector]
     public bool isFlyDonutWord;
@@ -170,7 +170,7 @@ public class AnswerRow : MonoBehaviour
             OverallScript.self.ps_answer.Play();
 
             
-            if(isDontWord)
+            if(isDonutWord)
             {
                 donuts[i].transform.DOLocalMoveY(100, 0.5f, false);
                 donuts[i].DOFade(0, 1);
@@ -215,7 +215,7 @@ public class AnswerRow : MonoBehaviour
         imgs[hint_num].transform.DOShakeScale(0.4f, 0.3f, 10);
         imgs[hint_num].setSprite(2);
 
-        if(isDontWord)
+        if(isDonutWord)
             donuts[hint_num].gameObject.SetActive(false);
 
         if (isFlyDonutWord)
@@ -241,7 +241,7 @@ public class AnswerRow : MonoBehaviour
         imgs[ind].transform.DOShakeScale(0.4f, 0.3f, 10);
         imgs[ind].setSprite(2);
 
-        if (isDontWord)
+        if (isDonutWord)
             donuts[ind].gameObject.SetActive(false);
 
         if (isFlyDonutWord)
@@ -251,7 +251,7 @@ public class AnswerRow : MonoBehaviour
     // 设置为甜甜圈单词
     public void SetAsDonutWord()
     {
-        isDontWord = true;
+        isDonutWord = true;
         if (!completed)
         {
             for (int i = 0; i < txts.Count; i++)

@@ -14,7 +14,7 @@ public class BtnEffect : MonoBehaviour {
 	public bool makeTextDark = true;
 	public float base_scale = 1;
     private Color targetColor = Color.gray;
-	private bool presed = false;
+	private bool pressed = false;
 
 	Image[] imgs;
 	Text[] texts;
@@ -43,7 +43,7 @@ public class BtnEffect : MonoBehaviour {
 	void Update () {
         
 
-		if(presed) {
+		if(pressed) {
 			// The press speeds up as it goes: from 0 it takes steps of 0.02, then about 0.044, and
 			// so on until the clamp at 1. Release falls back linearly at 0.05 per frame, so about
 			// 20 frames.
@@ -72,10 +72,10 @@ public class BtnEffect : MonoBehaviour {
 	}
 	
 	void OnMouseDown(BaseEventData e) {
-		presed = true;
+		pressed = true;
 	}
 
 	void OnMouseUp(BaseEventData e) {
-		presed = false;
+		pressed = false;
 	}
 }

@@ -19,7 +19,7 @@ public struct ShopItemData
     public float cost;
     public int value1;
     public ShopItemType type;
-    public int recommnadType; // 差异化类型 0, 1, 2, 
+    public int recommendType; // 差异化类型 0, 1, 2, 
     public int more; // 多余部分,用来和更小的SKU做对比
     public ShopItemData(string shopId_, string shopIdIOS_,int ind_, string displayName_, float cost_, int value1_, ShopItemType type_, int reco_=0, int more_ =0)
     {
@@ -36,7 +36,7 @@ public struct ShopItemData
         cost = cost_;
         value1 = value1_;
         type = type_;
-        recommnadType = reco_;
+        recommendType = reco_;
         more = more_;
     }
 }

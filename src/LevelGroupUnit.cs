@@ -71,16 +71,16 @@ public class LevelGroupUnit : MonoBehaviour {
         txt_pickerName.color = col;
 
 
-        int var = -1;
+        int latestGlobalId = -1;
         if(OverallScript.self.comp_sdLevel!=null) {
-            var = OverallScript.self.comp_sdLevel.globalInd;
+            latestGlobalId = OverallScript.self.comp_sdLevel.globalInd;
         }
 
 
 
-        if (var >= lastIndex) {
+        if (latestGlobalId >= lastIndex) {
             img_complete.enabled = true;
-        } else if (var < (firstIndex - 1)) {
+        } else if (latestGlobalId < (firstIndex - 1)) {
             img_complete.enabled = false;
         } else {
             img_complete.enabled = false;

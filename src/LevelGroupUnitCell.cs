@@ -33,17 +33,17 @@ public class LevelGroupUnitCell : MonoBehaviour {
         int firstIndex = sd_pack.levels[0].globalInd;
         int lastIndex = sd_pack.levels[sd_pack.levels.Count-1].globalInd;
 
-        int var = -1;
+        int latestGlobalId = -1;
         if (OverallScript.self.comp_sdLevel != null) {
-            var = OverallScript.self.comp_sdLevel.globalInd;
+            latestGlobalId = OverallScript.self.comp_sdLevel.globalInd;
         }
 
         // Example: for levels 10..19, progress 19 or more means completed, below 9 locked, and
         // 9..18 open.
-        if (var >= lastIndex) {
+        if (latestGlobalId >= lastIndex) {
             RenderAsCompleted();
             locked = false;
-        } else if (var < (firstIndex - 1)) {
+        } else if (latestGlobalId < (firstIndex - 1)) {
             RenderAsLocked();
             locked = true;
         } else {

@@ -37,15 +37,15 @@ public class LevelSelectUnit:MonoBehaviour {
         }
 
 
-        int var = -1;
+        int latestGlobalId = -1;
         if (OverallScript.self.comp_sdLevel != null) {
-                var = OverallScript.self.comp_sdLevel.globalInd;
+                latestGlobalId = OverallScript.self.comp_sdLevel.globalInd;
         }
         txt_title.text = "Level " + (level_ + 1);
 
             // Completed: cross shown, letters listed. Locked: only when progress is two or more
             // behind. Next level: letters, no marks, and its animator keeps playing.
-            if (var >= level.globalInd) {
+            if (latestGlobalId >= level.globalInd) {
 
                 img_lock.enabled = false;
                 img_cross.enabled = true;
@@ -53,7 +53,7 @@ public class LevelSelectUnit:MonoBehaviour {
                 // Letters are added on every render without clearing earlier ones.
                 GenLetter(level);
                 ani.Stop();
-            } else if (var < (level.globalInd - 1)) {
+            } else if (latestGlobalId < (level.globalInd - 1)) {
                 img_lock.enabled = true;
                 img_cross.enabled = false;
 

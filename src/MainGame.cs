@@ -599,14 +599,14 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         {
             letters[drag_session_inds[iii]].transform.DOScale(letterScale, LETTER_SCALE_TM);
 
-            float a = 0.07f;
+            float shakeDur = 0.07f;
 
             // Four moves of ±35 units, 0.07 seconds apart, give a shake that ends at the start
             // position.
-            letters[drag_session_inds[iii]].transform.DOBlendableLocalMoveBy(new Vector2(-35, 0), a);
-            letters[drag_session_inds[iii]].transform.DOBlendableLocalMoveBy(new Vector2(35, 0), a).SetDelay(a);
-            letters[drag_session_inds[iii]].transform.DOBlendableLocalMoveBy(new Vector2(-35, 0), a).SetDelay(a * 2);
-            letters[drag_session_inds[iii]].transform.DOBlendableLocalMoveBy(new Vector2(35, 0), a).SetDelay(a * 3);
+            letters[drag_session_inds[iii]].transform.DOBlendableLocalMoveBy(new Vector2(-35, 0), shakeDur);
+            letters[drag_session_inds[iii]].transform.DOBlendableLocalMoveBy(new Vector2(35, 0), shakeDur).SetDelay(shakeDur);
+            letters[drag_session_inds[iii]].transform.DOBlendableLocalMoveBy(new Vector2(-35, 0), shakeDur).SetDelay(shakeDur * 2);
+            letters[drag_session_inds[iii]].transform.DOBlendableLocalMoveBy(new Vector2(35, 0), shakeDur).SetDelay(shakeDur * 3);
         }
     }
 
@@ -668,7 +668,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
                 // For example, a 5-letter donut word pays 5 coins from txts[4].
                 int sc = sd_level.answers[answerInd].Length;
                 // donut
-                if (donutEnabled && answer_rows[answerInd].isDontWord)
+                if (donutEnabled && answer_rows[answerInd].isDonutWord)
                 {
                     int coin = sc;
                     OverallScript.self.DoCoinFX(answer_rows[answerInd].txts[sc - 1].transform.position, coin);
@@ -1072,10 +1072,10 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
 
     public void ShowIngameBubble(string text, Transform tf)
     {
-        StartCoroutine(hideIngameBubble(text, tf));
+        StartCoroutine(proc_IngameBubble(text, tf));
     }
 
-    IEnumerator hideIngameBubble(string text, Transform tf)
+    IEnumerator proc_IngameBubble(string text, Transform tf)
     {
         yield return new WaitForSeconds(1);
         Singleton<SFXManager>.self.PlaySFX(SFXManager.SID8_12_shuffle);
@@ -1114,16 +1114,16 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         }
 
         OverallScript.self.profile.suspen_hints.Clear();
-        for (int ccg = 0; ccg < answer_count; ccg++)
+        for (int answerInd = 0; answerInd < answer_count; answerInd++)
         {
-            int hintValue = answer_rows[ccg].hint_num;
+            int hintValue = answer_rows[answerInd].hint_num;
 
             // Hints are saved only for unsolved rows that have at least one.
-            if (ans_correctness[ccg] == true) continue; // word complete
+            if (ans_correctness[answerInd] == true) continue; // word complete
             if (hintValue == 0) continue; // has no hint
 
             // yes completed nont, yes has hint
-            string ansWord = sd_level.answers[ccg];
+            string ansWord = sd_level.answers[answerInd];
             // Entries take the form "WORD&n", for example "CAT&2". TryToLoadInGameProgress splits
             // them on '&'.
             OverallScript.self.profile.suspen_hints.Add(ansWord + "&" + hintValue);
@@ -1411,10 +1411,10 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
     {
         gingerInWordStep++;
 
-        int ggg = answer_rows[gingerWordInd].gos.Count - 1;
+        int lastStep = answer_rows[gingerWordInd].gos.Count - 1;
         // Stepping past the last cell means the word is eaten, so the ginger jumps to another
         // word.
-        if (gingerInWordStep > ggg) // 0 based 
+        if (gingerInWordStep > lastStep) // 0 based 
         {
             GingerJump(false);
             Singleton<SFXManager>.self.PlaySFX(SFXManager.SID25_gingerHop);
@@ -1438,10 +1438,10 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         OverallScript.self.ps_bread.transform.position = answer_rows[row].breads[step].transform.position;
         OverallScript.self.ps_bread.Play();
 
-        int ggg = answer_rows[row].gos.Count - 1;
+        int lastStep = answer_rows[row].gos.Count - 1;
         // After the last bread is eaten, stepping again pushes the ginger past the end, which
         // triggers its jump, unless it has left this row already.
-        if (gingerWordInd == row && step == ggg)
+        if (gingerWordInd == row && step == lastStep)
         {
             StepGingerMan();
             UpdateGingerMan();

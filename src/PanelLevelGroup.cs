@@ -135,18 +135,18 @@ public class PanelLevelGroup : PanelBase {
         levelUnits.Clear();
     }
 
-    public void ReGen_LevelUnits(int pickeInd, int packInd)
+    public void ReGen_LevelUnits(int pickerInd, int packInd)
     {
         // This does nothing until Init has created the list.
         if (levelUnits == null) return;
         CleanUp();
 
-        SD_Pack pack = StaticData.self.TryGetPack(pickeInd, packInd);
+        SD_Pack pack = StaticData.self.TryGetPack(pickerInd, packInd);
         if (pack == null) {
             return;
         }
 
-        SD_Picker picker = StaticData.self.TryGetPicker(pickeInd);
+        SD_Picker picker = StaticData.self.TryGetPicker(pickerInd);
 
         // Pack name, suffix and colours are set only when the pack exists. An invalid index leaves
         // the list empty and the old header showing.
@@ -161,7 +161,7 @@ public class PanelLevelGroup : PanelBase {
             GameObject go = GameObject.Instantiate(tp_levelUnit, container_levels);
             go.SetActive(true);
             LevelSelectUnit unit = go.GetComponent<LevelSelectUnit>();
-            unit.RenderLevel(pickeInd, packInd, i);
+            unit.RenderLevel(pickerInd, packInd, i);
             levelUnits.Add(unit);
         }
     }

@@ -48,10 +48,10 @@ public class Panel_Daily : PanelBase
 
             // Start new day
             if (OverallScript.self.profile.inday_date != today) {
-                int gc = OverallScript.self.profile.inday_progess;
+                int progress = OverallScript.self.profile.inday_progess;
                 // Progress of 0 or 3 means the previous day is empty or finished, so it rolls to
                 // today. Values 1–2 are left over, and the reset button is offered instead.
-                if (gc == 0 || gc == 3) {
+                if (progress == 0 || progress == 3) {
                     OverallScript.self.profile.inday_date = today;
                     OverallScript.self.profile.inday_progess = 0;
                     OverallScript.self.profile.SaveGame();
@@ -109,21 +109,21 @@ public class Panel_Daily : PanelBase
     {
         // Rewards come every 10 days. For example, with 2 rewards claimed and 27 days the bar
         // spans 20–30 and is 70% full, 448 of 640.
-        int tx = OverallScript.self.profile.dc_rewardGetTimes*10;
-        int ty = tx + 10;
+        int fromDays = OverallScript.self.profile.dc_rewardGetTimes*10;
+        int toDays = fromDays + 10;
 
-        int lx = OverallScript.self.profile.dc_days.Count;
+        int dayCount = OverallScript.self.profile.dc_days.Count;
 
-        txt_bar_left.text = tx + " Days";
-        txt_bar_right.text = ty + " Days";
+        txt_bar_left.text = fromDays + " Days";
+        txt_bar_right.text = toDays + " Days";
 
-        float prog = (lx - tx) / 10f;
+        float prog = (dayCount - fromDays) / 10f;
         prog = Mathf.Clamp01(prog);
 
         tf_bar.sizeDelta = new Vector2(prog*640, 63);
 
         // Strictly greater, so 30 days with 2 claims does not yet allow a reward.
-        if (lx > ty) {
+        if (dayCount > toDays) {
             canGetReward = true;
         } else {
             canGetReward = false;

@@ -41,8 +41,8 @@ public class Popup_ExtraWordBook : PopupBase
         menuItems = new List<ExtraBook_MenuItem>();
         lines = new List<GameObject>();
         tp_menuItem.SetActive(false);
-        // Items are created once in A-Z order, which lets UpdateMenu's counter ti map back to the
-        // letter.
+        // Items are created once in A-Z order, which lets UpdateMenu's counter itemInd map back to
+        // the letter.
         for (var c = 'A'; c <= 'Z'; c++)
         {
             var go = Instantiate(tp_menuItem, menuContainer.transform);
@@ -58,7 +58,7 @@ public class Popup_ExtraWordBook : PopupBase
     {
         int t = 0;
         int f = 0;
-        int ti = 0;
+        int itemInd = 0;
         for (var c = 'A'; c <= 'Z'; c++)
         {
             int _total = 0;
@@ -80,15 +80,15 @@ public class Popup_ExtraWordBook : PopupBase
                 // A letter with no words is hidden but still counted at zero, so the indices stay
                 // aligned.
                 _total = 0;
-                menuItems[ti].gameObject.SetActive(false);
+                menuItems[itemInd].gameObject.SetActive(false);
             }
             t += _total;
             f += _completed;
-            menuItems[ti].letter = c;
-            menuItems[ti].total = _total;
-            menuItems[ti].completed = _completed;
-            menuItems[ti].UpdateData();
-            ti++;
+            menuItems[itemInd].letter = c;
+            menuItems[itemInd].total = _total;
+            menuItems[itemInd].completed = _completed;
+            menuItems[itemInd].UpdateData();
+            itemInd++;
         }
         txt_overallProgress.text = f + "/" + t;
     }
@@ -105,13 +105,13 @@ public class Popup_ExtraWordBook : PopupBase
         {
             return;
         }
-        List<string> wl = StaticData.self.extra_wordByIndex[c];
+        List<string> words = StaticData.self.extra_wordByIndex[c];
         //1. prepare lines for words
-        int ft = 0;
-        int wi = 0;
+        int foundCount = 0;
+        int wordInd = 0;
         ExtraBook_LineItem lineItem = null;
-        // wi advances only when the word fits. A refused word is retried on a new line.
-        while (wi<wl.Count)
+        // wordInd advances only when the word fits. A refused word is retried on a new line.
+        while (wordInd<words.Count)
         {
             if (lineItem==null)
             {
@@ -124,36 +124,36 @@ public class Popup_ExtraWordBook : PopupBase
 
             //2. add words to line until line can't add any more
             //if failed, go to next line
-            var skip_w = false;
-            var w = wl[wi];
+            var found = false;
+            var w = words[wordInd];
             // Found words are shown as they are and flagged for AddWord; the rest are masked.
             if (OverallScript.self.profile.extra_words.Contains( w))
             {
-                skip_w = true;
+                found = true;
             }
             else
             {
-                var li = (w.Length) - 1;
-                li = Mathf.Clamp(li, 0, 7);
-                w = qs[li];
+                var maskInd = (w.Length) - 1;
+                maskInd = Mathf.Clamp(maskInd, 0, 7);
+                w = qs[maskInd];
             }
-            if (!lineItem.AddWord(w, skip_w))
+            if (!lineItem.AddWord(w, found))
             {
                 lineItem = null;
             }
             else
             {
-                if (skip_w) ft++;
-                wi++;
+                if (found) foundCount++;
+                wordInd++;
             }
         }
 
         //3. adjust content size
         LayoutRebuilder.ForceRebuildLayoutImmediate(wordContainer.GetComponent<RectTransform>());
-        right_overallProgress.text = ft + "/" + wl.Count;
+        right_overallProgress.text = foundCount + "/" + words.Count;
         // Any nonzero progress below 10% is drawn at 10% so the bar stays visible. For example, 2
         // of 40 is 0.05 and is drawn as 41 of 410 px.
-        float p = (float)ft / (float)wl.Count;
+        float p = (float)foundCount / (float)words.Count;
         if (p<.1f && p>0f)
         {
             p = .1f;

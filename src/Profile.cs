@@ -341,7 +341,7 @@ public class Profile : GameSave
     /// <summary>
     /// Save debounce: SaveGame sets 5 frames, Update counts down and writes once, then parks at -1.
     /// </summary>
-    const int SAVE_COUNT_MXA = 5;
+    const int SAVE_COUNT_MAX = 5;
     int saveCount = 0;
     /// <summary>
     /// Must be called each frame. While saveCount is -1 it stays below zero, so an idle profile
@@ -365,6 +365,6 @@ public class Profile : GameSave
 
     public void SaveGame()
     {
-        saveCount = SAVE_COUNT_MXA;
+        saveCount = SAVE_COUNT_MAX;
     }
 }

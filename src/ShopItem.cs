@@ -73,14 +73,14 @@ public class ShopItem : MonoBehaviour
         }
         else
         {
-            // recommnadType 1 and 2 select badge sprites 0 and 1; any other value leaves the badge
+            // recommendType 1 and 2 select badge sprites 0 and 1; any other value leaves the badge
             // hidden.
-            if (itemData.recommnadType == 1)
+            if (itemData.recommendType == 1)
             {
                 msp_badge.gameObject.SetActive(true);
                 msp_badge.setSprite(0);
             }
-            else if (itemData.recommnadType == 2)
+            else if (itemData.recommendType == 2)
             {
                 msp_badge.gameObject.SetActive(true);
                 msp_badge.setSprite(1);

@@ -26,17 +26,17 @@ public class ShopItemStarterKit : ShopItem
     /// <summary>
     /// The offer window and the minimum gap between triggers, both in hours from ConstData.
     /// </summary>
-    static TimeSpan twohours = new TimeSpan(ConstData.StarterKit_TimeInHour, 0, 0);
-    static TimeSpan longhours = new TimeSpan(ConstData.StarterKit_Interval, 0, 0);
+    static TimeSpan showSpan = new TimeSpan(ConstData.StarterKit_TimeInHour, 0, 0);
+    static TimeSpan triggerInterval = new TimeSpan(ConstData.StarterKit_Interval, 0, 0);
 
     void Update()
     {
         var cd_span = DateTime.Now - OverallScript.self.profile.startKit_triggerTime;
         // Remaining time for the label. For example, a 2 h window with 35 min elapsed shows
         // "01:25".
-        var rmd = twohours - cd_span;
-        txt_countdown.text = rmd.Hours.ToString("00") + ":" + rmd.Minutes.ToString("00");
-        if (cd_span > twohours)
+        var remaining = showSpan - cd_span;
+        txt_countdown.text = remaining.Hours.ToString("00") + ":" + remaining.Minutes.ToString("00");
+        if (cd_span > showSpan)
         {
             this.gameObject.SetActive(false);
         }
@@ -63,7 +63,7 @@ public class ShopItemStarterKit : ShopItem
         else
         {
             var cd_span = DateTime.Now - OverallScript.self.profile.startKit_triggerTime;
-            if (cd_span <= twohours)
+            if (cd_span <= showSpan)
             {
                 show = true;
             }
@@ -76,8 +76,8 @@ public class ShopItemStarterKit : ShopItem
     }
 
     /// <summary>
-    /// Opens a new window only if nothing was bought and more than longhours have passed since the
-    /// last trigger. The trigger time is saved at once.
+    /// Opens a new window only if nothing was bought and more than triggerInterval has passed since
+    /// the last trigger. The trigger time is saved at once.
     /// </summary>
     public static bool TryToTriggerStarterKit()
     {
@@ -86,7 +86,7 @@ public class ShopItemStarterKit : ShopItem
             return false;
         }
         var cd_span = DateTime.Now - OverallScript.self.profile.startKit_triggerTime;
-        if (cd_span <= longhours)
+        if (cd_span <= triggerInterval)
         {
             return false;
         }

@@ -188,7 +188,7 @@ public class GridGame : PanelBase, IPointerDownHandler,IPointerUpHandler, IDragH
         if (user_control == false) return;
         if (shuffling) return;
 
-        float letter_TouchDis = 40 *40 * letterScale * letterScale;
+        float letter_TouchDis = LETTER_TOUCH_DIS * LETTER_TOUCH_DIS * letterScale * letterScale;
         for (int i = 0; i < letters.Count; i++)
         {
             if ( letters[i].gameObject.activeSelf == false) continue; 
@@ -221,7 +221,7 @@ public class GridGame : PanelBase, IPointerDownHandler,IPointerUpHandler, IDragH
         if (user_control == false) return;
         if (shuffling) return;
 
-        float letter_TouchDis = 40 *40 * letterScale * letterScale;
+        float letter_TouchDis = LETTER_TOUCH_DIS * LETTER_TOUCH_DIS * letterScale * letterScale;
         
         int lastChosenInd = -1;
         if (drag_session_inds.Count > 0)
@@ -457,7 +457,7 @@ public class GridGame : PanelBase, IPointerDownHandler,IPointerUpHandler, IDragH
         yield return new WaitForSeconds(1.2f);
 
         OverallScript.self.uis.ShowPopup(UIPopup.DAILY_COMPLETE);
-        PopupDailyComplete uiDC = (OverallScript.self.uis.popups[18] as PopupDailyComplete);
+        PopupDailyComplete uiDC = (OverallScript.self.uis.popups[(int)UIPopup.DAILY_COMPLETE] as PopupDailyComplete);
         uiDC.Load(sd_dailylevel, indayInd);
     }
 

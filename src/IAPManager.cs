@@ -114,7 +114,7 @@ public class IAPManager : IStoreListener {
 
                     Singleton<SFXManager>.self.PlaySFX(SFXManager.SID13_purchase);
 
-                    (OverallScript.self.uis.popups[1] as PopupShop).RefreshState();
+                    (OverallScript.self.uis.popups[(int)UIPopup.SHOP] as PopupShop).RefreshState();
 
                     OverallScript.self.profile.startKit_anyPurchased = true;
                     OverallScript.self.profile.SaveGame();
@@ -134,7 +134,7 @@ public class IAPManager : IStoreListener {
 
 
 
-                        (OverallScript.self.uis.popups[1] as PopupShop).RefreshState();
+                        (OverallScript.self.uis.popups[(int)UIPopup.SHOP] as PopupShop).RefreshState();
                         OverallScript.self.profile.startKitPurchased = true;
                         OverallScript.self.profile.startKit_anyPurchased = true;
 
@@ -148,7 +148,7 @@ public class IAPManager : IStoreListener {
                     {
                         OverallScript.self.BuyNoAds();
 
-                        (OverallScript.self.uis.popups[1] as PopupShop).RefreshState();
+                        (OverallScript.self.uis.popups[(int)UIPopup.SHOP] as PopupShop).RefreshState();
 
                         OverallScript.self.profile.startKit_anyPurchased = true;
                         OverallScript.self.profile.SaveGame();

@@ -483,7 +483,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
 
         // The squared touch radius scales with letter size. At letterScale 1.5 it is 40 × 40 ×
         // 2.25 = 3600, which is a 60-unit radius.
-        float sqrDis = LETTER_TOUCH_DIS * 40 * letterScale * letterScale;
+        float sqrDis = LETTER_TOUCH_DIS * LETTER_TOUCH_DIS * letterScale * letterScale;
         for (int iii = 0; iii < letters.Count; iii++)
         {
             Vector2 localPosFromEvent = Vector2.zero;
@@ -511,7 +511,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         if (user_control == false) return;
         if (shuffling == true) return;
 
-        float sqrDis = LETTER_TOUCH_DIS * 40 * letterScale * letterScale;
+        float sqrDis = LETTER_TOUCH_DIS * LETTER_TOUCH_DIS * letterScale * letterScale;
         for (int iii = 0; iii < letters.Count; iii++)
         {
             Vector2 localPosFromEvent = Vector2.zero;
@@ -822,7 +822,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         OverallScript.self.uis.ShowPopup(UIPopup.LEVEL_COMPLETE);
 
         // This expects popups[0] to be the level-complete popup once it has been shown.
-        PopupLevelComplete lc = OverallScript.self.uis.popups[0] as PopupLevelComplete;
+        PopupLevelComplete lc = OverallScript.self.uis.popups[(int)UIPopup.LEVEL_COMPLETE] as PopupLevelComplete;
         lc.Load(cur_level, isNew);
     }
 

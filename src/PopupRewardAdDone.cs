@@ -21,12 +21,12 @@ public class PopupRewardAdDone : PopupBase {
 		}
 		available = false;
 
-        OverallScript.self.AddCoin(5, false);
+        OverallScript.self.AddCoin(ConstData.WatchAd_Reward, false);
         AnalyticManager.self.RecordWatchAds();
-        OverallScript.self.DoCoinFX(flyMoneySource.position, 5);
+        OverallScript.self.DoCoinFX(flyMoneySource.position, ConstData.WatchAd_Reward);
         Hide(0.5f);
 
-        (OverallScript.self.uis.popups[1] as PopupShop).RefreshState();
+        (OverallScript.self.uis.popups[(int)UIPopup.SHOP] as PopupShop).RefreshState();
     }
 
     public override void OnBackBtn()

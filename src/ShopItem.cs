@@ -66,9 +66,9 @@ public class ShopItem : MonoBehaviour
                 OverallScript.self.profile.watchAd_lastDay = day;
                 OverallScript.self.profile.watchAd_count = 0;
             }
-            var c = 5 - OverallScript.self.profile.watchAd_count;
-            txt_more.text = string.Format("{0} times available", c, 5);
-            txt_money.text = "+" + 5;
+            var c = ConstData.WatchAd_MAX - OverallScript.self.profile.watchAd_count;
+            txt_more.text = string.Format("{0} times available", c);
+            txt_money.text = "+" + ConstData.WatchAd_Reward;
             txt_cost.text = "FREE";
         }
         else
@@ -95,7 +95,7 @@ public class ShopItem : MonoBehaviour
         if (itemData.type == ShopItemType.WatchAds)
         {
             // Checked again on click because the count may have changed since Set.
-            var c = 5 - OverallScript.self.profile.watchAd_count;
+            var c = ConstData.WatchAd_MAX - OverallScript.self.profile.watchAd_count;
             if (c <= 0)
             {
                 OverallScript.self.uis.ShowInfo("Come back tomorrow!");

@@ -186,7 +186,7 @@ public class UIScript : MonoBehaviour {
 		}
 	}
 	public void OnBtn_Shop() {
-		popups[1].Show(true);
+		popups[(int)UIPopup.SHOP].Show(true);
 	}
 	public void OnBtn_Setting() {
 		popups[3].Show(true);
@@ -201,7 +201,7 @@ public class UIScript : MonoBehaviour {
 		popups[2].Show(true);
 	}
 	public void OnBtn_Pause() {
-		popups[8].Show(true);
+		popups[(int)UIPopup.PAUSED].Show(true);
 	}
 	public void OnBtn_BackToMain() {
 		SwitchPanel(panelMain);

@@ -78,7 +78,7 @@ public class AnswerRow : MonoBehaviour
             // completed.
             txt.DOFade(0, 0);
             // 布局
-            txt.fontSize = (int)(cellsize * 1);
+            txt.fontSize = (int)cellsize;
             txts.Add(txt);
 
             MulSp im = go.GetComponentInChildren<MulSp>();

@@ -25,7 +25,7 @@ public class ExtraBook_MenuItem : MonoBehaviour {
 
         float bar_len;
         if (total > 0) {
-            bar_len = (float)(completed) / (float)(total);
+            bar_len = (float)completed / total;
         } else {
             bar_len = 0;
         }

@@ -16,8 +16,7 @@ public class ExtraWordButtonScript : MonoBehaviour
 	void Update()
 	{
         if (OverallScript.self.profile != null) {
-            int eSC = OverallScript.self.profile.extra_sessionCount;
-            if (eSC >= 10) {
+            if (OverallScript.self.profile.extra_sessionCount >= 10) {
                 ani.SetBool("isFull", true);
             } else {
                 ani.SetBool("isFull", false);

@@ -376,7 +376,6 @@ public class GridGame : PanelBase, IPointerDownHandler,IPointerUpHandler, IDragH
                 //Complete the answer row
                 answer_rows[answerInd].SetComplete(true);
                 ans_correctness[answerInd] = true;
-                int currentLength = sd_dailylevel.answers[answerInd].Length;
                 corrected_count++;
 
                 CheckLevelComplete();

@@ -94,8 +94,7 @@ public class LevelGroupUnit : MonoBehaviour {
         }
 
         // The icon is found by the picker index, so files must be named icon0, icon1, and so on.
-        Sprite s = Resources.Load<Sprite>("ImgBreads/icon" + picker_ind);
-        img_breadicon.sprite = s;
+        img_breadicon.sprite = Resources.Load<Sprite>("ImgBreads/icon" + picker_ind);
         img_breadicon.SetNativeSize();
     }
 

@@ -436,7 +436,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
 
         for (int iii = 0; iii < letter_count; iii++)
         {
-            GameObject go = GameObject.Instantiate(tp_letter.gameObject, letter_container, false) as GameObject;
+            GameObject go = GameObject.Instantiate(tp_letter.gameObject, letter_container, false);
             go.SetActive(true);
             Text letterText = go.GetComponent<Text>();
             letterText.text = sd_level.all_letters[iii] + string.Empty;
@@ -463,7 +463,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         Vector2[] points = new Vector2[LetterCount];
         // This is 2π / LetterCount radians. For example, 5 letters gives about 1.2566 radians
         // between neighbours.
-        float circleArc = 2 * Mathf.PI * (360f / (float)LetterCount) / 360; // in radians
+        float circleArc = 2 * Mathf.PI * (360f / LetterCount) / 360; // in radians
         for (int i = 0; i < LetterCount; i++)
         {
             float thisArc = circleArc * i + initOffset;
@@ -761,12 +761,10 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
 
                         // Every letter matching the required special letter pulses, to show which
                         // letter must be used.
-                        int specialIndex = sd_level.all_letters.IndexOf(specialLetter);
                         foreach (var letter in letters)
                         {
                             Letter iter = letter.GetComponent<Letter>();
-                            char ccg = iter.letter;
-                            if (ccg == specialLetter)
+                            if (iter.letter == specialLetter)
                             {
                                 letter.transform.DOScale(letterScale, 0.2f);
                                 letter.transform.DOScale(letterScale * 1.2f, LETTER_SCALE_TM).SetDelay(0.2f);

@@ -30,7 +30,7 @@ public class PanelMain : PanelBase {
 
         int tp, tk, tl;
         Profile prof = OverallScript.self.profile;
-        bool comple = MainGame.GetNextLevel(prof.comp_picker, prof.comp_pack, prof.comp_level, out tp, out tk, out tl);
+        MainGame.GetNextLevel(prof.comp_picker, prof.comp_pack, prof.comp_level, out tp, out tk, out tl);
         
         // tp is used even when GetNextLevel returns false. The null check covers an index with no
         // picker.

@@ -16,11 +16,10 @@ public class PopupLevelUp : PopupBase {
         // The rank name comes from the picker holding the player's next level.
         int tp, tk, tl;
         Profile prof = OverallScript.self.profile;
-        bool comple = MainGame.GetNextLevel(prof.comp_picker, prof.comp_pack, prof.comp_level, out tp, out tk, out tl);
+        MainGame.GetNextLevel(prof.comp_picker, prof.comp_pack, prof.comp_level, out tp, out tk, out tl);
         SD_Picker sd_userpicker = StaticData.self.TryGetPicker(tp);
 
-        string str = string.Format(temp, sd_userpicker.name);
-        txt_content.text = str;
+        txt_content.text = string.Format(temp, sd_userpicker.name);
 
         base.Show();
     }

@@ -133,7 +133,7 @@ public class Popup_ExtraWordBook : PopupBase
             }
             else
             {
-                var maskInd = (w.Length) - 1;
+                var maskInd = w.Length - 1;
                 maskInd = Mathf.Clamp(maskInd, 0, 7);
                 w = qs[maskInd];
             }
@@ -153,7 +153,7 @@ public class Popup_ExtraWordBook : PopupBase
         right_overallProgress.text = foundCount + "/" + words.Count;
         // Any nonzero progress below 10% is drawn at 10% so the bar stays visible. For example, 2
         // of 40 is 0.05 and is drawn as 41 of 410 px.
-        float p = (float)foundCount / (float)words.Count;
+        float p = (float)foundCount / words.Count;
         if (p<.1f && p>0f)
         {
             p = .1f;

@@ -19,8 +19,7 @@ public class ShopItemStarterKit : ShopItem
         btn.onClick.AddListener(OnClick);
         if (itemData.type == ShopItemType.StarterKit)
         {
-            var s = ShowStarterKit();
-            this.gameObject.SetActive(s);
+            this.gameObject.SetActive(ShowStarterKit());
         }
     }
     /// <summary>

@@ -503,11 +503,11 @@ public class GridGame : PanelBase, IPointerDownHandler,IPointerUpHandler, IDragH
         }
 
 
-            NormalHInt();
+            NormalHint();
     }
 
 
-    public void NormalHInt()
+    public void NormalHint()
     {
         AnswerRow row = null;
         int minHintLevel = 1000;

@@ -61,8 +61,8 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
     int geniusCoolDown = 0;
     int sweetLeft = 0;
     int sweetCoolDown = 0;
-    int delicousLeft = 0;
-    int delicousCoolDown = 0;
+    int deliciousLeft = 0;
+    int deliciousCoolDown = 0;
 
     List<int> availableLength;
 
@@ -218,8 +218,8 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         geniusCoolDown = 0;
         sweetLeft = 2;
         sweetCoolDown = 0;
-        delicousLeft = 2;
-        delicousCoolDown = 0;
+        deliciousLeft = 2;
+        deliciousCoolDown = 0;
         specialLetterFailCount = 0;
 
         ingameBubble.gameObject.SetActive(false);
@@ -666,12 +666,12 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
 
                 // Word length is reused as the donut coin reward and to find the row's last cell.
                 // For example, a 5-letter donut word pays 5 coins from txts[4].
-                int sc = sd_level.answers[answerInd].Length;
+                int wordLen = sd_level.answers[answerInd].Length;
                 // donut
                 if (donutEnabled && answer_rows[answerInd].isDonutWord)
                 {
-                    int coin = sc;
-                    OverallScript.self.DoCoinFX(answer_rows[answerInd].txts[sc - 1].transform.position, coin);
+                    int coin = wordLen;
+                    OverallScript.self.DoCoinFX(answer_rows[answerInd].txts[wordLen - 1].transform.position, coin);
                     OverallScript.self.AddCoin(coin, false);
                     AnalyticManager.self.level_coin_get += coin;
                 }
@@ -688,7 +688,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
                         // got ginger man with boost
 
                         // reward coins
-                        int coin = ConstData.GingerManCoinPerBread * (sc - gingerInWordStep - 1);
+                        int coin = ConstData.GingerManCoinPerBread * (wordLen - gingerInWordStep - 1);
                         if (coin < 0) coin = 0;
                         OverallScript.self.AddCoin(coin, false);
                         AnalyticManager.self.level_coin_get += coin;
@@ -836,8 +836,8 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         {
             // Random.Range with ints excludes the upper bound. For example, with 6 letters there
             // are 1 to 4 swaps, each with ind2 in iii+1 to 4.
-            int itertions = UnityEngine.Random.Range(1, letters.Count - 1);
-            for (int iii = 0; iii < itertions; iii++)
+            int iterations = UnityEngine.Random.Range(1, letters.Count - 1);
+            for (int iii = 0; iii < iterations; iii++)
             {
                 int ind1 = iii;
                 int ind2 = UnityEngine.Random.Range(iii + 1, letters.Count - 1);
@@ -892,7 +892,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
             }
             else
             {
-                NormalHInt();
+                NormalHint();
             }
         }
         else
@@ -913,7 +913,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
     /// Picks the unsolved, not fully hinted row with the fewest hints, stopping early at one with
     /// none. Coins are charged only when such a row exists.
     /// </summary>
-    public void NormalHInt()
+    public void NormalHint()
     {
         AnswerRow hint_ar = null;
         int less_hint = 1000;
@@ -957,7 +957,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         // may show again.
         geniusCoolDown--;
         sweetCoolDown--;
-        delicousCoolDown--;
+        deliciousCoolDown--;
 
         string currentString = getCurrentString();
 
@@ -990,11 +990,11 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         }
 
         // Delicious is checked before Sweet so the higher failure threshold wins.
-        if (failedCount >= 6 && delicousCoolDown <= 0 && delicousLeft > 0)
+        if (failedCount >= 6 && deliciousCoolDown <= 0 && deliciousLeft > 0)
         {
-            delicousLeft--;
+            deliciousLeft--;
             ShowEncourage(2);
-            delicousCoolDown = 2;
+            deliciousCoolDown = 2;
             return;
         }
 
@@ -1383,7 +1383,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
 
                 if (isJump)
                 {
-                    Vector3 tartLocal = transform.InverseTransformPoint(destiPos);
+                    Vector3 targetLocal = transform.InverseTransformPoint(destiPos);
 
                     gingerPad.gameObject.SetActive(true);
                     gingerAni.SetTrigger("jump");
@@ -1391,7 +1391,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
                     // The offset is 0.4 of a cell. For example, a 250-unit cell gives a 100-unit
                     // offset.
                     float gap = answerGroup.cellSize * 0.4f;// 100/250
-                    gingerAni.transform.DOLocalJump(tartLocal + new Vector3(-gap, gap), 50, 1, 0.2f);
+                    gingerAni.transform.DOLocalJump(targetLocal + new Vector3(-gap, gap), 50, 1, 0.2f);
 
                 }
                 else
@@ -1641,9 +1641,9 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         yield return new WaitForSeconds(0.08f);
 
         Vector3 base_pos = answer_rows[butterflyWord].gos[butterflyStep].transform.position;
-        Vector3 tartLocal = transform.InverseTransformPoint(base_pos);
+        Vector3 targetLocal = transform.InverseTransformPoint(base_pos);
         float s = answerGroup.cellSize * 0.4f;
-        butterfly.transform.DOLocalJump(tartLocal + new Vector3(-s, s), 50, 1, 0.4f);
+        butterfly.transform.DOLocalJump(targetLocal + new Vector3(-s, s), 50, 1, 0.4f);
 
         yield return new WaitForSeconds(0.5f);
         butterfly.GetComponent<Animator>().Play("stay");

@@ -8,7 +8,7 @@ public class PopupLevelUp : PopupBase {
     public delegate void CLoseAction();
     public CLoseAction close_action;
 
-    const string temp = "Congratulations! You are Promoted to {0} Baker. A Brand New Bakery is Now Awaiting You!";
+    const string contentFormat = "Congratulations! You are Promoted to {0} Baker. A Brand New Bakery is Now Awaiting You!";
 
     public void ShowLevelUp(int completedPickerInd)
     {
@@ -19,7 +19,7 @@ public class PopupLevelUp : PopupBase {
         MainGame.GetNextLevel(prof.comp_picker, prof.comp_pack, prof.comp_level, out tp, out tk, out tl);
         SD_Picker sd_userpicker = StaticData.self.TryGetPicker(tp);
 
-        txt_content.text = string.Format(temp, sd_userpicker.name);
+        txt_content.text = string.Format(contentFormat, sd_userpicker.name);
 
         base.Show();
     }

@@ -56,8 +56,8 @@ public class Popup_ExtraWordBook : PopupBase
 
     public void UpdateMenu()
     {
-        int t = 0;
-        int f = 0;
+        int totalCount = 0;
+        int foundCount = 0;
         int itemInd = 0;
         for (var c = 'A'; c <= 'Z'; c++)
         {
@@ -82,15 +82,15 @@ public class Popup_ExtraWordBook : PopupBase
                 _total = 0;
                 menuItems[itemInd].gameObject.SetActive(false);
             }
-            t += _total;
-            f += _completed;
+            totalCount += _total;
+            foundCount += _completed;
             menuItems[itemInd].letter = c;
             menuItems[itemInd].total = _total;
             menuItems[itemInd].completed = _completed;
             menuItems[itemInd].UpdateData();
             itemInd++;
         }
-        txt_overallProgress.text = f + "/" + t;
+        txt_overallProgress.text = foundCount + "/" + totalCount;
     }
 
     public void GenWords(char c)

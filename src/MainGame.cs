@@ -819,7 +819,7 @@ public class MainGame : PanelBase, IPointerDownHandler, IPointerUpHandler, IDrag
         yield return new WaitForSeconds(1.2f);
         OverallScript.self.uis.ShowPopup(UIPopup.LEVEL_COMPLETE);
 
-        // This expects popups[0] to be the level-complete popup once it has been shown.
+        // This expects the LEVEL_COMPLETE entry to be the level-complete popup.
         PopupLevelComplete lc = OverallScript.self.uis.popups[(int)UIPopup.LEVEL_COMPLETE] as PopupLevelComplete;
         lc.Load(cur_level, isNew);
     }

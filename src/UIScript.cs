@@ -186,7 +186,7 @@ public class UIScript : MonoBehaviour {
 		}
 	}
 	public void OnBtn_Shop() {
-		popups[(int)UIPopup.SHOP].Show(true);
+		ShowPopup(UIPopup.SHOP);
 	}
 	public void OnBtn_Setting() {
 		popups[3].Show(true);
@@ -201,7 +201,7 @@ public class UIScript : MonoBehaviour {
 		popups[2].Show(true);
 	}
 	public void OnBtn_Pause() {
-		popups[(int)UIPopup.PAUSED].Show(true);
+		ShowPopup(UIPopup.PAUSED);
 	}
 	public void OnBtn_BackToMain() {
 		SwitchPanel(panelMain);

@@ -25,9 +25,12 @@ public class BuildTests
         Resources.folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
         File.WriteAllText(Path.Combine(Resources.folder, "extra_words.txt"), "pen\r\na\r\n");
         var crlf = new StaticData();
-        crlf.Init();
-        crlf.ParseExtraWord();
-        Resources.folder = shipped;
+        try
+        {
+            crlf.Init();
+            crlf.ParseExtraWord();
+        }
+        finally { Resources.folder = shipped; }
         Assert.Equal(new[] { "PEN" }, crlf.extra_words.Keys);
         Assert.Equal(6, data.daily_levels.Count);
         Assert.Equal(4, data.daily_levels[0].matrix);
